@@ -214,7 +214,9 @@ public class VehicalSelection : MonoBehaviour
     }
     public void FreeCoin()
     {
-
+        buttontap.Play();
+        AdManager.instence.ShowUnityAd();
+        AddCoin();
     }
     public void BackCongratx()
     {
