@@ -171,7 +171,7 @@ public class bus_selection : MonoBehaviour
 			PurchasedDailogue.SetActive (true);
 			PlayerPrefs.SetInt ("Coins", PlayerPrefs.GetInt ("Coins") - UnlockPrice [counter]);
 			PlayerPrefs.SetInt (Cars [counter].name, 1);
-			CoinText.text = TempFloat.ToString ();
+			CoinText.text = PlayerPrefs.GetInt ("Coins").ToString ();
 			LockImg.SetActive (false);
 			SelectBtn.SetActive (true);
 			BuyBtn.SetActive (false);

@@ -179,7 +179,7 @@ public class JobTests
         buses.LeftClickMethod();
         buses.UnlockBus();
         Assert.True(buses.PurchasedDailogue.activeSelf);
-        Assert.Equal(10, PlayerPrefs.GetInt("Coins"));
+        Assert.Equal((10, "10"), (PlayerPrefs.GetInt("Coins"), buses.CoinText.text));
 
         buses.LeftClickMethod();
         Assert.False(buses.LeftButton.activeSelf || buses.Price.activeSelf);
