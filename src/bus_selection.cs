@@ -28,7 +28,6 @@ public class bus_selection : MonoBehaviour
 	public AudioSource mm;
 	public Text CoinText;
 
-	float TempFloat;
 	int counter = 0;
 
 	void Start ()
@@ -49,7 +48,6 @@ public class bus_selection : MonoBehaviour
 			mm.volume = 1f;
 		}
 
-		TempFloat = PlayerPrefs.GetFloat ("Coins");
 		// The first bus is always marked owned, so it never shows as locked.
 		PlayerPrefs.SetInt (Cars [0].name, 1);
 
